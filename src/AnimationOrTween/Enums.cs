@@ -1,0 +1,26 @@
+namespace AnimationOrTween
+{
+    public enum Direction
+    {
+        Reverse = -1,
+        Toggle = 0,
+        Forward = 1,
+    }
+
+    public enum EnableCondition
+    {
+        DoNothing = 0,
+        EnableThenPlay = 1,
+        IgnoreDisabledState = 2
+    }
+
+    /// <summary>
+    /// The -1 and 1 values match Direction's Reverse and Forward values.
+    /// </summary>
+    public enum DisableCondition
+    {
+        DisableAfterReverse = -1,
+        DoNotDisable = 0,
+        DisableAfterForward = 1
+    }
+}

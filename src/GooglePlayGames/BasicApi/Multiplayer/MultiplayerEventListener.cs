@@ -1,0 +1,9 @@
+#if (UNITY_ANDROID || (UNITY_IPHONE && !NO_GPGS))
+
+
+namespace GooglePlayGames.BasicApi.Multiplayer
+{
+    public delegate void MatchDelegate(TurnBasedMatch match, bool shouldAutoLaunch);
+
+}
+#endif
