@@ -508,7 +508,7 @@ public class GameManagerScript : MonoBehaviour {
 					// ones are 30.5 s white phases with a moving camera. The camera speed rises
 					// only at stages 14, 15 and 18.
 					if (stage % 2 == 0) {
-						if(stage==14){m.increaseCameraTargetSpeed ();}
+						if(stage==14||stage==18){m.increaseCameraTargetSpeed ();}
 						MusicManager.instance.nextLoop ();
 						showStageUpLabel ();
 						MusicManager.instance.nextStageSfx ();
@@ -520,7 +520,6 @@ public class GameManagerScript : MonoBehaviour {
 						sm.activateLightParticles ();
 					} else {
 						if(stage==15){m.increaseCameraTargetSpeed ();}
-						if(stage==18){m.increaseCameraTargetSpeed ();}
 						MusicManager.instance.nextLoop ();
 						showStageUpLabel ();
 						MusicManager.instance.nextStageSfx ();
@@ -850,9 +849,7 @@ public class GameManagerScript : MonoBehaviour {
 		if (energy < lastChanceEnergy) {
 			energyIcon.showRedParticlesForASecond();
 		} else {
-			// The price is taken from the stored "Energy" balance, which is then written back. The
-			// affordability check above uses the in-session value.
-			energy = PlayerPrefs.GetInt ("Energy");
+			// The price is taken from the run's energy, and the result is stored.
 			energy = energy - lastChanceEnergy;
 			PlayerPrefs.SetInt ("Energy", energy);
 			updateEnergyLabel();

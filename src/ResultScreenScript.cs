@@ -7,6 +7,8 @@ using System.Collections;
 /// </summary>
 public class ResultScreenScript : CustomMenu {
 
+	public const string APP_STORE_URL = "http://play.google.com/store/apps/details?id=com.selnovia.hypermaze";
+
 	UIPanel resultScreen;
 
 	MazeManager.GameType gType;
@@ -94,8 +96,7 @@ public class ResultScreenScript : CustomMenu {
 		freeEnergyVideoCounter = 0;
 	}
 
-	void shareFbMethod(GameObject g) {
-
+	string getShareText() {
 		string modetext = string.Empty;
 		if(gType == MazeManager.GameType.MINIMAL) {
 			modetext = "Minimal Mode";
@@ -106,7 +107,11 @@ public class ResultScreenScript : CustomMenu {
 		else {
 			modetext = "Hyper Mode";
 		}
-		string shareText = "I survived " + GameManagerScript.formatTime(playedTime) + " in Hyper Maze Arcade (" + modetext + ")! Can you do better? http://play.google.com/store/apps/details?id=com.selnovia.hypermaze";
+		return "I survived " + GameManagerScript.formatTime(playedTime) + " in Hyper Maze Arcade (" + modetext + ")! Can you do better? " + APP_STORE_URL;
+	}
+
+	void shareFbMethod(GameObject g) {
+		string shareText = getShareText();
 
 		AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
 		AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
@@ -120,6 +125,7 @@ public class ResultScreenScript : CustomMenu {
 	}
 
 	void shareTwMethod(GameObject g) {
+		Application.OpenURL("https://twitter.com/intent/tweet?text=" + System.Uri.EscapeDataString(getShareText()));
 	}
 
 	void goProMethod(GameObject g) {

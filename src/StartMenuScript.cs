@@ -313,7 +313,7 @@ public class StartMenuScript : CustomMenu
 	
 	void getOnAppStoreMethod(GameObject g)
 	{		
-		
+		Application.OpenURL(ResultScreenScript.APP_STORE_URL);
 	}	
 	
 	void tutorialButtonMethod(GameObject g)

@@ -48,6 +48,7 @@ public class iTunesConnectorScript : MonoBehaviour {
 		StoreEvents.OnMarketPurchaseCancelled += onMarketCancelled;
 		StoreEvents.OnMarketItemsRefreshFinished += onMarketRefreshFinished;
 		StoreEvents.OnUnexpectedErrorInStore += onUnexpectedErrorInStore;
+		StoreEvents.OnRestoreTransactionsFinished += onRestoreTransactionsFinished;
 	}
 	
 	public void onUnexpectedErrorInStore(string message) {
@@ -55,13 +56,12 @@ public class iTunesConnectorScript : MonoBehaviour {
 	}
 	
 	public void onMarketPurchase(PurchasableVirtualItem pvi, string payload, Dictionary<string, string> extra) {
-		// With no caller set, the purchase is applied by hiding "proButton". The Pro flag is set
-		// only if that object is found.
+		// With no caller set, the purchase sets the Pro flag and hides "proButton" if it is found.
 		if(caller == null){
+			PlayerPrefs.SetInt("Pro",7);
 			GameObject proButtonObject = GameObject.Find("proButton");
 			if(proButtonObject != null){
 				proButtonObject.SetActive(false);
-				PlayerPrefs.SetInt("Pro",7);
 			}
 		}else{
 			proPurchaseSuccess();
@@ -70,6 +70,9 @@ public class iTunesConnectorScript : MonoBehaviour {
 	
 	public void onMarketCancelled(PurchasableVirtualItem pvi) {
 		proPurchaseFail();
+	}
+	public void onRestoreTransactionsFinished(bool success) {
+		if(success) restoreSuccess(); else restoreFail();
 	}
 	public void onMarketRefreshFinished(List<MarketItem> mItems) {
 		string fetchedPriceString = string.Empty;
@@ -90,12 +93,14 @@ public class iTunesConnectorScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only shows the connecting screen; no store request is made here.
+	/// Shows the connecting screen and asks the store to restore; its answer arrives in
+	/// onRestoreTransactionsFinished.
 	/// </summary>
 	public void restorePurchase(CustomMenu c){
 		caller = c;
 		purchaseSuccesful = false;
 		showConnectingBlackScreen();
+		SoomlaStore.RestoreTransactions();
 	}
 
 	void closeProMenu(GameObject g){

@@ -1,0 +1,6 @@
+// Stand-in for NGUI's UIPanel: keeps the alpha of the widgets under it.
+using UnityEngine;
+
+public class UIPanel : MonoBehaviour {
+	public float alpha = 1f;
+}
