@@ -108,7 +108,7 @@ public static class Commands {
 				UIPanel p = t.GetComponent<UIPanel>();
 				if (p) a *= p.alpha;
 			}
-			string text = (l.text ?? "").Replace("\n", "\\n");
+			string text = (l.text ?? "").TrimEnd().Replace("\n", "\\n");
 			if (a <= 0.001f || text == "") continue;
 			w.WriteLine(go.name + ": " + text + (a < 0.999f ? " (alpha " + a.ToString("0.##", CultureInfo.InvariantCulture) + ")" : ""));
 		}

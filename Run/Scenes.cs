@@ -210,7 +210,8 @@ public static class Scenes {
 		GameObject toMenu = Button("returnToMenuButton", sub, "MENU", 0, -250);
 		rs.shareFbButton = Button("shareFbButton", sub, "SHARE", -250, -400);
 		rs.shareTwButton = Button("shareTwButton", sub, "TWEET", 250, -400);
-		rs.freeEnergyButton = Button("freeEnergyButton", sub, null, 0, -550);
+		// Outside the sub menu: found active by initialize, shown on its own by adsPolling.
+		rs.freeEnergyButton = Button("freeEnergyButton", r, null, 0, -550);
 		Label("freeEnergyLabel", rs.freeEnergyButton, "Free ENERGY   ");
 		Make("getEnergyCanvas", rs.freeEnergyButton, typeof(UISprite));
 		rs.unlockProObject = Label("unlockPro", sub, "GO PRO TO EARN EXPERIENCE", 0, -700);
@@ -334,7 +335,7 @@ public static class Scenes {
 		// The debug panel's buttons call GameManagerScript's TEMP methods.
 		Action<string, string, Action> debugButton = (name, caption, call) =>
 			UIEventListener.Get(Button(name, debug, caption, -400, 600 - 150 * debug.transform.childCount)).onClick += g => call();
-		debugButton("debugNext", "NEXT STAGE", gm.next);
+		debugButton("debugNext", "NEXT", gm.next);
 		debugButton("debugStartMovingCamera", "START CAMERA", gm.startMovingCamera);
 		debugButton("debugStopMovingCamera", "STOP CAMERA", gm.stopMovingCamera);
 		debugButton("debugMoveCamToP", "CAMERA TO PERSPECTIVE", gm.moveCamToP);

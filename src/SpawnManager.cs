@@ -87,8 +87,9 @@ public class SpawnManager : MonoBehaviour {
 			nextObjectTimer -= Time.deltaTime;
 			if (nextObjectTimer <= 0f) {
 				nextObjectTimer = Random.Range (0.5f, 1.5f);
-				spawn (objectPrefabs [Random.Range (0, objectPrefabs.Length)],
-				       new Vector3 (Random.Range (-30f, 72f), Random.Range (-40f, -10f), p.z - AHEAD));
+				// They float below the maze for 15 s at most, so a player who idles does not pile them up.
+				Destroy (spawn (objectPrefabs [Random.Range (0, objectPrefabs.Length)],
+				                new Vector3 (Random.Range (-30f, 72f), Random.Range (-40f, -10f), p.z - AHEAD)), 15f);
 			}
 		}
 		while (tunnelKind >= 0 && nextTunnelZ > p.z - AHEAD) {
@@ -96,7 +97,7 @@ public class SpawnManager : MonoBehaviour {
 			nextTunnelZ -= TUNNEL_SPACING;
 		}
 		for (int i = spawned.Count - 1; i >= 0; i--) {
-			if (spawned [i].transform.position.z > p.z + BEHIND) {
+			if (!spawned [i] || spawned [i].transform.position.z > p.z + BEHIND) {
 				Destroy (spawned [i]);
 				spawned.RemoveAt (i);
 			}
@@ -115,8 +116,10 @@ public class SpawnManager : MonoBehaviour {
 		}
 	}
 
-	private void spawn (GameObject prefab, Vector3 position) {
-		spawned.Add (Instantiate (prefab, position, Quaternion.identity) as GameObject);
+	private GameObject spawn (GameObject prefab, Vector3 position) {
+		GameObject o = Instantiate (prefab, position, Quaternion.identity) as GameObject;
+		spawned.Add (o);
+		return o;
 	}
 
 	public void beginSpawnObjects () {
