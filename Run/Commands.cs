@@ -22,7 +22,11 @@ public static class Commands {
 			case "swipe": Swipe(arg, w); break;
 			case "power": Power(arg, w); break;
 			case "key": Input.SetKeyDown(arg); Engine.Frame(FRAME); break;
-			case "wait": Wait(float.Parse(arg, CultureInfo.InvariantCulture)); break;
+			case "wait":
+				float seconds;
+				if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) Wait(seconds);
+				else w.WriteLine("wait SECONDS");
+				break;
 			case "show": Show(w); break;
 			default: w.WriteLine("unknown command: " + line); break;
 		}

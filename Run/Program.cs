@@ -4,11 +4,18 @@ using System;
 using UnityEngine;
 
 public static class Program {
-	// A fresh game as on a new launch: no objects, timers or store state left from an earlier
-	// start (PlayerPrefs stay, as on a device), the three scenes registered and StartScene running.
+	// A fresh game as on a new launch: nothing left from an earlier start but the PlayerPrefs (kept,
+	// as on a device); the three scenes registered and StartScene running.
 	public static void Start() {
 		Engine.Reset();
+		// The stand-ins' records and state, as in a new process.
 		Soomla.Store.SoomlaStore.ResetForTests();
+		ChartboostSDK.Chartboost.requests.Clear();
+		AndroidJavaObject.Log.Clear();
+		GooglePlayGames.PlayGamesPlatform.reportedProgress.Clear();
+		GooglePlayGames.PlayGamesPlatform.reportedScores.Clear();
+		GooglePlayGames.PlayGamesPlatform.leaderboardShown = 0;
+		AudioListener.volume = 1f;
 		Scenes.NewAssets();
 		Engine.RegisterLevel("StartScene", Scenes.StartScene);
 		Engine.RegisterLevel("GameScene", Scenes.GameScene);

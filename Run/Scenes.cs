@@ -70,8 +70,9 @@ public static class Scenes {
 
 	static T Get<T>(GameObject go) where T : Component { return go.GetComponent<T>(); }
 
-	// NGUI's root: scaled so that one unit is one screen pixel under its orthographic camera.
-	static GameObject UIRoot() {
+	// Every scene begins with the prefab holder and NGUI's root, scaled so that one unit is one
+	// screen pixel under its orthographic camera.
+	static GameObject NewScene() {
 		prefabs = Off(Make("Prefabs", null));
 		GameObject root = Make("UI Root", null);
 		root.transform.localScale = Vector3.one * (2f / Screen.height);
@@ -95,7 +96,7 @@ public static class Scenes {
 	// ---------------------------------------------------------------- StartScene
 
 	public static void StartScene() {
-		GameObject ui = UIRoot();
+		GameObject ui = NewScene();
 		Make("BlackScreen", ui, typeof(UIPanel));
 		Make("MusicManager", null, typeof(MusicManager));
 		ProMenu(ui);
@@ -161,7 +162,7 @@ public static class Scenes {
 	// ---------------------------------------------------------------- ExpTutorialScene
 
 	public static void ExpTutorialScene() {
-		GameObject ui = UIRoot();
+		GameObject ui = NewScene();
 		ProMenu(ui);
 		Label("expTutorialLabel", ui, "PRO PLAYERS EARN EXPERIENCE: LEVEL UP FOR ENERGY", 0, 400);
 		TutorialExpTouchScript t = Make("expTutorial", ui, typeof(TutorialExpTouchScript)).GetComponent<TutorialExpTouchScript>();
@@ -173,7 +174,7 @@ public static class Scenes {
 	// ---------------------------------------------------------------- GameScene
 
 	public static void GameScene() {
-		GameObject ui = UIRoot();
+		GameObject ui = NewScene();
 
 		// UI whose own Start must come before GameManagerScript's, which hides some of them.
 		Make("BlackScreen", ui, typeof(UISprite));

@@ -61,3 +61,60 @@ static class Play {
 
 	public static Transform Ui(string path) { return GameObject.Find("UI Root").transform.Find(path); }
 }
+
+static class Walk {
+	static readonly string[] screenHyper = { "down", "left", "up", "right" };
+	static readonly string[] screenMinimal = { "up", "right", "down", "left" };
+
+	public static Vector3 Player() { return Play.Maze().player.transform.position; }
+
+	// The section laid as maze number k.
+	public static MyMaze Laid(int k) {
+		foreach (GameObject go in Engine.Objects) {
+			MyMaze m = go.GetComponent<MyMaze>();
+			if (m && go.activeInHierarchy && m.mazeNumber == k) return m;
+		}
+		return null;
+	}
+
+	static int Dir(Vector3 from, Vector3 to) {
+		Vector3 d = to - from;
+		if (Mathf.Abs(d.z) > Mathf.Abs(d.x)) return d.z > 0 ? 0 : 2;
+		return d.x > 0 ? 1 : 3;
+	}
+
+	static bool Between(Vector3 p, Vector3 a, Vector3 b) {
+		return Mathf.Abs(Vector3.Distance(a, p) + Vector3.Distance(p, b) - Vector3.Distance(a, b)) < 0.01f;
+	}
+
+	// Follows the right way of section k from the player's cell into section k+1's start cell,
+	// swiping each turn before the player reaches it; false if the player never got there.
+	public static bool Through(int k, bool minimal = false) {
+		MyMaze m = Laid(k);
+		Vector3 p = Player();
+		aCell from = null;
+		foreach (aCell c in m.cellArray) if (Vector3.Distance(c.realWorldPosition, p) < 0.01f) from = c;
+		var path = new System.Collections.Generic.List<Vector3>();
+		foreach (aCell c in m.getRightWayCellStackFromPositionToEnd(from.X, from.Y)) path.Add(c.realWorldPosition);
+		path.Add(path[path.Count - 1] + new Vector3(0, 0, -6));
+		string[] screen = minimal ? screenMinimal : screenHyper;
+		int issued = -1;
+		for (int frame = 0; frame < 1200; frame++) {
+			p = Player();
+			if (Vector3.Distance(p, path[path.Count - 1]) < 0.01f) return true;
+			for (int i = 0; i + 1 < path.Count; i++) {
+				int turn = -1;
+				if (Vector3.Distance(p, path[i]) < 0.01f) turn = i;
+				else if (Between(p, path[i], path[i + 1]) && i + 2 < path.Count && issued < i + 1) turn = i + 1;
+				if (turn >= 0) {
+					issued = turn;
+					Play.Do("swipe " + screen[Dir(path[turn], path[turn + 1])]);
+					break;
+				}
+			}
+			Play.Do("wait 0.0167");
+		}
+		System.IO.File.AppendAllText("/tmp/stuck.txt", "stuck at " + Player() + " path " + string.Join(" ", path) + " issued " + issued + "\n");
+		return false;
+	}
+}
