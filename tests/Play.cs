@@ -87,34 +87,47 @@ static class Walk {
 		return Mathf.Abs(Vector3.Distance(a, p) + Vector3.Distance(p, b) - Vector3.Distance(a, b)) < 0.01f;
 	}
 
-	// Follows the right way of section k from the player's cell into section k+1's start cell,
-	// swiping each turn before the player reaches it; false if the player never got there.
-	public static bool Through(int k, bool minimal = false) {
+	static MyMaze Ready(int k) {
 		MyMaze m = Laid(k);
+		return m != null && m.getEndCell().walls[2] ? m : null;
+	}
+
+	// Follows the right way from the player's cell, section after section, swiping each turn before
+	// the player reaches it, until done() holds; false if the player got stuck on the way.
+	public static bool Until(Func<bool> done, bool minimal = false) {
 		Vector3 p = Player();
+		int k = 0;
 		aCell from = null;
-		foreach (aCell c in m.cellArray) if (Vector3.Distance(c.realWorldPosition, p) < 0.01f) from = c;
+		// A player still on the way from an earlier walk goes on to the cell where it stops.
+		for (int f = 0; f < 600 && from == null; f++) {
+			if (f > 0) Play.Do("wait 0.0167");
+			p = Player();
+			k = Mathf.FloorToInt((3f - p.z) / 30f);
+			foreach (aCell c in Laid(k).cellArray) if (Vector3.Distance(c.realWorldPosition, p) < 0.01f) from = c;
+		}
+		MyMaze m = Laid(k);
 		var path = new System.Collections.Generic.List<Vector3>();
 		foreach (aCell c in m.getRightWayCellStackFromPositionToEnd(from.X, from.Y)) path.Add(c.realWorldPosition);
-		path.Add(path[path.Count - 1] + new Vector3(0, 0, -6));
 		string[] screen = minimal ? screenMinimal : screenHyper;
-		int issued = -1;
-		for (int frame = 0; frame < 1200; frame++) {
+		int i = 0, issued = -1;
+		for (int frame = 0; frame < 36000; frame++) {
+			if (done()) return true;
+			for (MyMaze n; i + 3 >= path.Count && (n = Ready(k + 1)) != null; k++)
+				foreach (aCell c in n.getRightWayCellStackFromStartToEnd()) path.Add(c.realWorldPosition);
 			p = Player();
-			if (Vector3.Distance(p, path[path.Count - 1]) < 0.01f) return true;
-			for (int i = 0; i + 1 < path.Count; i++) {
-				int turn = -1;
-				if (Vector3.Distance(p, path[i]) < 0.01f) turn = i;
-				else if (Between(p, path[i], path[i + 1]) && i + 2 < path.Count && issued < i + 1) turn = i + 1;
-				if (turn >= 0) {
-					issued = turn;
-					Play.Do("swipe " + screen[Dir(path[turn], path[turn + 1])]);
-					break;
-				}
-			}
-			Play.Do("wait 0.0167");
+			while (i + 2 < path.Count && (Vector3.Distance(p, path[i + 1]) < 0.01f || Between(p, path[i + 1], path[i + 2]))) i++;
+			if (Vector3.Distance(p, path[i]) < 0.01f && i + 1 < path.Count) Play.Do("swipe " + screen[Dir(path[i], path[i + 1])]);
+			else if (issued < i + 1 && i + 2 < path.Count && Between(p, path[i], path[i + 1])) {
+				issued = i + 1;
+				Play.Do("swipe " + screen[Dir(path[i + 1], path[i + 2])]);
+			} else Play.Do("wait 0.0167");
+			if (!Play.Gm().enabled || Play.Active("lastChanceMenu")) return false;
 		}
-		System.IO.File.AppendAllText("/tmp/stuck.txt", "stuck at " + Player() + " path " + string.Join(" ", path) + " issued " + issued + "\n");
 		return false;
+	}
+
+	// Walks the right way into section k+1.
+	public static bool Through(int k, bool minimal = false) {
+		return Until(() => Player().z <= -30f * (k + 1) + 0.01f && Mathf.FloorToInt((3f - Player().z) / 30f) > k, minimal);
 	}
 }
