@@ -17,7 +17,7 @@ public class FlowTests {
 
 	static ResultScreenScript Results() { return GameObject.Find("resultScreen").GetComponent<ResultScreenScript>(); }
 
-	// A HYPER run, paused so that nothing but the results the test shows can end it.
+	// A run of the mode, paused so that nothing but the results the test shows can end it.
 	static ResultScreenScript Paused(string mode) {
 		Play.Run(mode);
 		Play.Do("wait 0.5", "click pauseButton");
@@ -26,8 +26,8 @@ public class FlowTests {
 
 	static int Interstitials() { return Chartboost.requests.Count(r => r.StartsWith("showInterstitial")); }
 
-	// Taps the continue button of the tutorial screen shown now, once it appears 3 s after the screen.
-	// (timed: the screen has just appeared).
+	// Taps the continue button of the tutorial screen shown now once it appears; timed (the screen
+	// has just appeared), it must take 3 s.
 	static void Continue(string screen, bool timed = true) {
 		Assert.True(Play.Active(screen + "(Clone)"));
 		float t = Until(() => Play.Active("continueButton"));

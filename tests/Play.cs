@@ -10,6 +10,8 @@ static class Play {
 	// A first launch: no prefs, StartScene running.
 	public static void Launch() {
 		PlayerPrefs.DeleteAll();
+		// The same mazes on every run of a test.
+		UnityEngine.Random.seed = 1;
 		Program.Start();
 	}
 
