@@ -82,10 +82,9 @@ public class RuleTests {
 
 	[Fact]
 	public void SectionsJoinHaveShortOpenPathsAndKeepObjectsOffThem() {
-		UnityEngine.Random.seed = 7;
-		Play.Run("hyper", debug: true);
+		Run("hyper", true, () => UnityEngine.Random.seed = 7);  // a fixed maze sequence (after Play.Launch's)
 		int enemies = 0, pUps = 0;
-		for (int k = 0; k < 8; k++) {
+		for (int k = 0; k < 12; k++) {
 			CheckLaid(ref enemies, ref pUps);
 			Assert.True(Walk.Through(k));
 		}
@@ -132,8 +131,9 @@ public class RuleTests {
 		gm.setEnergy(price - 1);
 		Play.Do("power " + power);
 		Assert.Equal(price - 1, gm.getEnergy());
+		Play.Do("wait 0.9");
 		Assert.True(Play.Active("redParticles"));
-		Play.Do("wait 1.1");
+		Play.Do("wait 0.2");
 		Assert.False(Play.Active("redParticles"));
 		gm.setEnergy(price);
 		Play.Do("power " + power);
@@ -144,7 +144,7 @@ public class RuleTests {
 	[Fact]
 	public void TheLastChanceCostsHalfThePlayTimeFromTheRunsEnergyOncePerRun() {
 		GameManagerScript gm = Play.Run("hyper", debug: true);
-		Play.Do("power 1", "wait 20");
+		Play.Do("power 1", "wait 22");
 		int run = gm.getEnergy();
 		Assert.Equal(PlayerPrefs.GetInt("Energy") - 3, run);
 		Next(2);
@@ -213,13 +213,8 @@ public class RuleTests {
 
 	// ---------------------------------------------------------------- touch thresholds
 
-	[Theory]
-	[InlineData(0f, 10.8f)]   // 1% of the 1080 px width
-	[InlineData(254f, 20f)]   // 0.2 * dpi / 2.54
-	public void ASwipeMovesOnlyPastTheThreshold(float dpi, float threshold) {
-		Run("hyper", false, () => Screen.dpi = dpi);
-		aCell start = Walk.Laid(0).getStartCell();
-		int d = Enumerable.Range(1, 3).First(j => start.walls[j]);
+	// Short then long swipes from a stopped player toward maze direction d (HYPER looks reversed).
+	static void Swipes(int d, float threshold) {
 		Vector3 way = new[] { Vector3.up, Vector3.right, Vector3.down, Vector3.left }[(d + 2) % 4];
 		Vector2 c = new Vector2(540, 960);
 		Vector3 p = Walk.Player();
@@ -231,6 +226,18 @@ public class RuleTests {
 			Play.Do("wait 0.1");
 			Assert.Equal(len > threshold, Walk.Player() != p);
 		}
+	}
+
+	[Theory]
+	[InlineData(0f, 10.8f)]   // 1% of the 1080 px width
+	[InlineData(254f, 20f)]   // 0.2 * dpi / 2.54
+	public void ASwipeMovesOnlyPastTheThreshold(float dpi, float threshold) {
+		Run("hyper", false, () => Screen.dpi = dpi);
+		aCell start = Walk.Laid(0).getStartCell();
+		Assert.True(start.walls[1] || start.walls[3]);
+		Swipes(start.walls[1] ? 1 : 3, threshold);  // sideways
+		Play.Do("power 2");                          // auto mode: stopped on section 1's start
+		Swipes(0, threshold);                        // back north across the join
 	}
 
 	[Fact]
