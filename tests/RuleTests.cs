@@ -84,7 +84,7 @@ public class RuleTests {
 	public void SectionsJoinHaveShortOpenPathsAndKeepObjectsOffThem() {
 		Run("hyper", true, () => UnityEngine.Random.seed = 7);  // a fixed maze sequence (after Play.Launch's)
 		int enemies = 0, pUps = 0;
-		for (int k = 0; k < 12; k++) {
+		for (int k = 0; k < 20; k++) {
 			CheckLaid(ref enemies, ref pUps);
 			Assert.True(Walk.Through(k));
 		}
