@@ -41,17 +41,24 @@ static class Play {
 	}
 
 	// A run of the mode ("hyper", "minimal", "extreme") from the menu, past its countdown, with the
-	// tutorial done and every mode unlocked.
-	public static GameManagerScript Run(string mode, bool debug = false) {
+	// tutorial done and every mode unlocked; setUp runs before the scene starts (prefs, Screen.dpi).
+	public static GameManagerScript Run(string mode, bool debug = false, Action setUp = null) {
 		Menu();
 		PlayerPrefs.SetInt("Tutorial", 7);
 		PlayerPrefs.SetInt("unlockMinimal", 7);
 		PlayerPrefs.SetInt("unlockExtreme", 7);
 		Relaunch();
 		if (debug) PlayerPrefs.SetInt("DEBUGMODE_GM", 7);
+		if (setUp != null) setUp();
 		Do("click playMenuButton", "click " + mode + "ModeButton", "wait 6");
 		Assert.Equal("GameScene", Application.loadedLevelName);
 		return Gm();
+	}
+
+	// One frame with the finger in that phase at that point.
+	public static void Finger(TouchPhase phase, Vector2 at) {
+		Input.SetTouches(new Touch { position = at, phase = phase });
+		Engine.Frame(Commands.FRAME);
 	}
 
 	public static GameManagerScript Gm() { return GameObject.Find("GameManager").GetComponent<GameManagerScript>(); }
@@ -65,8 +72,8 @@ static class Play {
 }
 
 static class Walk {
-	static readonly string[] screenHyper = { "down", "left", "up", "right" };
-	static readonly string[] screenMinimal = { "up", "right", "down", "left" };
+	// The swipe for each maze direction under the HYPER camera, which looks with yaw 180.
+	static readonly string[] screen = { "down", "left", "up", "right" };
 
 	public static Vector3 Player() { return Play.Maze().player.transform.position; }
 
@@ -96,7 +103,7 @@ static class Walk {
 
 	// Follows the right way from the player's cell, section after section, swiping each turn before
 	// the player reaches it, until done() holds; false if the player got stuck on the way.
-	public static bool Until(Func<bool> done, bool minimal = false) {
+	public static bool Until(Func<bool> done) {
 		Vector3 p = Player();
 		int k = 0;
 		aCell from = null;
@@ -110,7 +117,6 @@ static class Walk {
 		MyMaze m = Laid(k);
 		var path = new System.Collections.Generic.List<Vector3>();
 		foreach (aCell c in m.getRightWayCellStackFromPositionToEnd(from.X, from.Y)) path.Add(c.realWorldPosition);
-		string[] screen = minimal ? screenMinimal : screenHyper;
 		int i = 0, issued = -1;
 		for (int frame = 0; frame < 36000; frame++) {
 			if (done()) return true;
@@ -123,13 +129,13 @@ static class Walk {
 				issued = i + 1;
 				Play.Do("swipe " + screen[Dir(path[i + 1], path[i + 2])]);
 			} else Play.Do("wait 0.0167");
-			if (!Play.Gm().enabled || Play.Active("lastChanceMenu")) return false;
+			if (Play.Active("lastChanceMenu")) return false;
 		}
 		return false;
 	}
 
 	// Walks the right way into section k+1.
-	public static bool Through(int k, bool minimal = false) {
-		return Until(() => Player().z <= -30f * (k + 1) + 0.01f && Mathf.FloorToInt((3f - Player().z) / 30f) > k, minimal);
+	public static bool Through(int k) {
+		return Until(() => Player().z <= -30f * (k + 1) + 0.01f);
 	}
 }

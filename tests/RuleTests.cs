@@ -9,17 +9,6 @@ public class RuleTests {
 	static readonly Vector3 pool = new Vector3(777, 777, 777);
 	static readonly int[] dx = { 0, 1, 0, -1 }, dy = { -1, 0, 1, 0 };
 
-	// Play.Run with a set-up after the relaunch, before the scene starts (prefs, Screen.dpi).
-	static GameManagerScript Run(string mode, bool debug, Action setUp) {
-		Play.Menu();
-		foreach (string k in new[] { "Tutorial", "unlockMinimal", "unlockExtreme" }) PlayerPrefs.SetInt(k, 7);
-		Play.Relaunch();
-		if (debug) PlayerPrefs.SetInt("DEBUGMODE_GM", 7);
-		setUp();
-		Play.Do("click playMenuButton", "click " + mode + "ModeButton", "wait 6");
-		return Play.Gm();
-	}
-
 	static void Frame() { Play.Do("wait 0.0167"); }
 
 	static void Next(int times) { for (int i = 0; i < times; i++) Play.Do("click debugNext"); }
@@ -40,10 +29,6 @@ public class RuleTests {
 		Frame();
 	}
 
-	static void Finger(TouchPhase phase, Vector2 at) {
-		Input.SetTouches(new Touch { position = at, phase = phase });
-		Engine.Frame(Commands.FRAME);
-	}
 
 	// ---------------------------------------------------------------- MyMaze generation
 
@@ -82,7 +67,7 @@ public class RuleTests {
 
 	[Fact]
 	public void SectionsJoinHaveShortOpenPathsAndKeepObjectsOffThem() {
-		Run("hyper", true, () => UnityEngine.Random.seed = 7);  // a fixed maze sequence (after Play.Launch's)
+		Play.Run("hyper", true, () => UnityEngine.Random.seed = 7);  // a fixed maze sequence (after Play.Launch's)
 		int enemies = 0, pUps = 0;
 		for (int k = 0; k < 20; k++) {
 			CheckLaid(ref enemies, ref pUps);
@@ -98,7 +83,7 @@ public class RuleTests {
 	[InlineData(1, 0, 2)]  // stage 1, level 1
 	[InlineData(3, 4, 6)]  // stage 5, level 3: 4 + 2
 	public void APowerUpGivesByStageAndLevel(int lv, int nexts, int gain) {
-		GameManagerScript gm = Run("hyper", true, () => PlayerPrefs.SetInt("lv", lv));
+		GameManagerScript gm = Play.Run("hyper", true, () => PlayerPrefs.SetInt("lv", lv));
 		Next(nexts);
 		Assert.Equal(nexts + 1, gm.getStage());
 		int before = gm.getEnergy();
@@ -219,9 +204,9 @@ public class RuleTests {
 		Vector2 c = new Vector2(540, 960);
 		Vector3 p = Walk.Player();
 		foreach (float len in new[] { threshold - 0.5f, threshold + 0.5f }) {
-			Finger(TouchPhase.Began, c);
-			Finger(TouchPhase.Moved, c + (Vector2)(way * len));
-			Finger(TouchPhase.Ended, c + (Vector2)(way * len));
+			Play.Finger(TouchPhase.Began, c);
+			Play.Finger(TouchPhase.Moved, c + (Vector2)(way * len));
+			Play.Finger(TouchPhase.Ended, c + (Vector2)(way * len));
 			Input.SetTouches();
 			Play.Do("wait 0.1");
 			Assert.Equal(len > threshold, Walk.Player() != p);
@@ -232,7 +217,7 @@ public class RuleTests {
 	[InlineData(0f, 10.8f)]   // 1% of the 1080 px width
 	[InlineData(254f, 20f)]   // 0.2 * dpi / 2.54
 	public void ASwipeMovesOnlyPastTheThreshold(float dpi, float threshold) {
-		Run("hyper", false, () => Screen.dpi = dpi);
+		Play.Run("hyper", false, () => Screen.dpi = dpi);
 		aCell start = Walk.Laid(0).getStartCell();
 		Assert.True(start.walls[1] || start.walls[3]);
 		Swipes(start.walls[1] ? 1 : 3, threshold);  // sideways
@@ -245,11 +230,11 @@ public class RuleTests {
 		Play.Run("hyper");
 		Vector2 c = new Vector2(540, 960);
 		foreach (int frames in new[] { 11, 13 }) {
-			Finger(TouchPhase.Began, c);
-			for (int i = 0; i < frames; i++) Finger(TouchPhase.Stationary, c);
+			Play.Finger(TouchPhase.Began, c);
+			for (int i = 0; i < frames; i++) Play.Finger(TouchPhase.Stationary, c);
 			Assert.Equal(frames == 13, Play.Ui("powersMenu").gameObject.activeSelf);
 			Assert.Equal(frames == 13, Time.timeScale < 1f);
-			if (frames == 11) Finger(TouchPhase.Ended, c);
+			if (frames == 11) Play.Finger(TouchPhase.Ended, c);
 		}
 	}
 
