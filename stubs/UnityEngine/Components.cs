@@ -8,27 +8,10 @@ namespace UnityEngine
 	{
 		public Color color = Color.white;
 		readonly Dictionary<string, Vector2> offsets = new();
-		readonly Dictionary<string, Color> colors = new();
 
-		public Material() { }
-		public Material(Material source)
-		{
-			name = source.name;
-			color = source.color;
-			offsets = new Dictionary<string, Vector2>(source.offsets);
-			colors = new Dictionary<string, Color>(source.colors);
-		}
 
-		public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
 		public void SetTextureOffset(string propertyName, Vector2 offset) => offsets[propertyName] = offset;
 		public Vector2 GetTextureOffset(string propertyName) => offsets.TryGetValue(propertyName, out var v) ? v : Vector2.zero;
-
-		public void SetColor(string propertyName, Color c)
-		{
-			if (propertyName == "_Color") color = c; else colors[propertyName] = c;
-		}
-		public Color GetColor(string propertyName) =>
-			propertyName == "_Color" ? color : colors.TryGetValue(propertyName, out var c) ? c : Color.clear;
 	}
 
 	public class Renderer : Component
@@ -37,7 +20,6 @@ namespace UnityEngine
 		public string sortingLayerName = "Default";
 		Material shared;
 		public Material material { get => shared ??= new Material(); set => shared = value; }
-		public Material sharedMaterial { get => shared; set => shared = value; }
 	}
 
 	public class LineRenderer : Renderer
@@ -78,11 +60,9 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
-		public bool isKinematic, useGravity = true;
 		public void Sleep() => velocity = angularVelocity = Vector3.zero;
-		public void AddForce(Vector3 force) => velocity += force;
 		public void AddExplosionForce(float force, Vector3 position, float radius, float upwardsModifier = 0f) =>
-			AddForce((transform.position - position).normalized * force);
+			velocity += (transform.position - position).normalized * force;
 	}
 
 	// A plain orthographic projection through the camera's transform.
@@ -109,7 +89,6 @@ namespace UnityEngine
 			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
 		}
 
-		public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(new Vector3(s.x / Screen.width, s.y / Screen.height, s.z));
 	}
 
 	public class AudioClip : Object { }
@@ -136,12 +115,6 @@ namespace UnityEngine
 	public class AudioListener : Behaviour
 	{
 		public static float volume = 1f;
-	}
-
-	public class Light : Behaviour
-	{
-		public float intensity = 1f;
-		public Color color = Color.white;
 	}
 
 	public class Font : Object { }

@@ -301,7 +301,6 @@ namespace UnityEngine
 		internal static double now, real;
 		static float scale = 1f;
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float time => (float)now;
 		public static float realtimeSinceStartup => (float)real;
 		public static int frameCount { get; private set; }
@@ -309,7 +308,6 @@ namespace UnityEngine
 
 		internal static void Advance(float seconds)
 		{
-			unscaledDeltaTime = seconds;
 			deltaTime = seconds * scale;
 			now += deltaTime;
 			real += seconds;
@@ -320,7 +318,7 @@ namespace UnityEngine
 		{
 			now = real = 0;
 			scale = 1f;
-			deltaTime = unscaledDeltaTime = 0f;
+			deltaTime = 0f;
 			frameCount = 0;
 		}
 	}

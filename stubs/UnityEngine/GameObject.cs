@@ -100,7 +100,6 @@ namespace UnityEngine
 		public Rigidbody rigidbody => GetComponent<Rigidbody>();
 		public AudioSource audio => GetComponent<AudioSource>();
 		public Camera camera => GetComponent<Camera>();
-		public Light light => GetComponent<Light>();
 		public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
 	}
 }

@@ -176,12 +176,6 @@ namespace UnityEngine
 				(float)(a.z * wa + b.z * wb), (float)(a.w * wa + b.w * wb));
 		}
 
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float d = Mathf.Abs(Dot(a, b));
-			return d > 0.999999f ? 0f : (float)System.Math.Acos(Mathf.Min(d, 1f)) * 2f * Mathf.Rad2Deg;
-		}
-
 		static Quaternion Normalize(Quaternion q)
 		{
 			float m = (float)System.Math.Sqrt(Dot(q, q));
@@ -192,9 +186,6 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public const float PI = 3.14159274f;
-		public const float Deg2Rad = PI / 180f;
-		public const float Rad2Deg = 57.29578f;
-		public const float Epsilon = float.Epsilon;
 
 		public static float Abs(float f) => System.Math.Abs(f);
 		public static int Abs(int i) => System.Math.Abs(i);
@@ -217,8 +208,6 @@ namespace UnityEngine
 		public static float Sign(float f) => f >= 0f ? 1f : -1f;
 		public static int RoundToInt(float f) => (int)System.Math.Round(f);
 		public static int FloorToInt(float f) => (int)System.Math.Floor(f);
-		public static int CeilToInt(float f) => (int)System.Math.Ceiling(f);
-		public static bool Approximately(float a, float b) => Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
 	}
 
 	public struct Color
@@ -232,11 +221,6 @@ namespace UnityEngine
 		public static Color red => new Color(1f, 0f, 0f);
 		public static Color green => new Color(0f, 1f, 0f);
 		public static Color blue => new Color(0f, 0f, 1f);
-		public static Color yellow => new Color(1f, 0.921568632f, 0.0156862754f);
-		public static Color cyan => new Color(0f, 1f, 1f);
-		public static Color magenta => new Color(1f, 0f, 1f);
-		public static Color gray => new Color(0.5f, 0.5f, 0.5f);
-		public static Color clear => new Color(0f, 0f, 0f, 0f);
 
 		public static Color Lerp(Color a, Color b, float t)
 		{

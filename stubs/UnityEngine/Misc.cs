@@ -23,7 +23,6 @@ namespace UnityEngine
 		internal static readonly HashSet<string> keys = new();
 
 		public static Touch[] touches => current;
-		public static int touchCount => current.Length;
 		public static Touch GetTouch(int index) => current[index];
 		public static bool GetKeyDown(string name) => keys.Contains(name);
 
@@ -47,12 +46,8 @@ namespace UnityEngine
 		public static IEnumerable<KeyValuePair<string, object>> Entries => prefs.OrderBy(p => p.Key, StringComparer.Ordinal);
 		public static int GetInt(string key, int defaultValue = 0) => prefs.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
 		public static float GetFloat(string key, float defaultValue = 0f) => prefs.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-		public static string GetString(string key, string defaultValue = "") => prefs.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
 		public static void SetInt(string key, int value) => prefs[key] = value;
 		public static void SetFloat(string key, float value) => prefs[key] = value;
-		public static void SetString(string key, string value) => prefs[key] = value;
-		public static bool HasKey(string key) => prefs.ContainsKey(key);
-		public static void DeleteKey(string key) => prefs.Remove(key);
 		public static void DeleteAll() => prefs.Clear();
 		public static void Save() { }
 	}
@@ -73,7 +68,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Console.WriteLine(message);
-		public static void LogWarning(object message) => Console.WriteLine(message);
 		public static void LogError(object message) => Console.Error.WriteLine(message);
 	}
 

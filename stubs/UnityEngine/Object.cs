@@ -135,7 +135,6 @@ namespace UnityEngine
 		public Rigidbody rigidbody => go.rigidbody;
 		public AudioSource audio => go.audio;
 		public Camera camera => go.camera;
-		public Light light => go.light;
 		public ParticleSystem particleSystem => go.particleSystem;
 	}
 
@@ -175,9 +174,6 @@ namespace UnityEngine
 			foreach (var t in Engine.invokes)
 				if (t.owner == this && (methodName == null || t.name == methodName)) t.dead = true;
 		}
-
-		public bool IsInvoking(string methodName) =>
-			Engine.invokes.Exists(t => !t.dead && t.owner == this && t.name == methodName);
 
 		public static void print(object message) => Debug.Log(message);
 	}

@@ -64,7 +64,6 @@ namespace UnityEngine
 			return Div(Quaternion.Inverse(localRotation) * (p - localPosition), localScale);
 		}
 
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
 		// Moves along the object's own axes (rotation only, not scale) unless Space.World.
 		public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
