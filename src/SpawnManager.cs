@@ -18,7 +18,6 @@ public class SpawnManager : MonoBehaviour {
 	private const float AHEAD = 150f;			// spawn this far ahead of the player
 	private const float BEHIND = 60f;			// destroy this far behind it
 
-	private MazeManager.GameType type;
 	private Transform place;
 	private GameObject[] effects;
 	private List<GameObject> spawned = new List<GameObject> ();
@@ -43,7 +42,6 @@ public class SpawnManager : MonoBehaviour {
 	};
 
 	public void initialize (MazeManager.GameType type, GameObject place) {
-		this.type = type;
 		this.place = place.transform;
 		effects = new GameObject[] { tunnelParticles, chaosParticles, lightParticles, laser, strobo };
 		initialMazeColor = mazeMaterial.color;

@@ -44,16 +44,12 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public bool enableEmission = true;
-		public bool isPlaying = true;
-		public void Play() => isPlaying = true;
-		public void Stop() => isPlaying = false;
 	}
 
 	// An axis-aligned box of `size` world units centred on the object's position.
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 		public Vector3 size = Vector3.one;
 	}
 
@@ -93,7 +89,7 @@ namespace UnityEngine
 
 	public class AudioClip : Object { }
 
-	public enum FFTWindow { Rectangular, Triangle, Hamming, Hanning, Blackman, BlackmanHarris }
+	public enum FFTWindow { BlackmanHarris }
 
 	public class AudioSource : Behaviour
 	{

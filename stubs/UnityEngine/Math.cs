@@ -9,15 +9,12 @@ namespace UnityEngine
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 		public static Vector2 zero => new Vector2(0f, 0f);
 		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
-		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-		public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
 		public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 	}
 
 	public struct Vector3
 	{
 		public float x, y, z;
-		public Vector3(float x, float y) : this(x, y, 0f) { }
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 
 		public static Vector3 zero => new Vector3(0f, 0f, 0f);
@@ -35,9 +32,7 @@ namespace UnityEngine
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-		public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
 		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-		public static Vector3 operator *(float d, Vector3 a) => a * d;
 		public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 		// Unity's approximate equality.
 		public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 9.99999944E-11f;
@@ -164,18 +159,6 @@ namespace UnityEngine
 				a.z + (s * b.z - a.z) * t, a.w + (s * b.w - a.w) * t));
 		}
 
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			double d = Dot(a, b), s = 1;
-			if (d < 0) { d = -d; s = -1; }
-			if (d > 0.9995) return Lerp(a, b, t);
-			double th = System.Math.Acos(d), sin = System.Math.Sin(th);
-			double wa = System.Math.Sin((1 - t) * th) / sin, wb = s * System.Math.Sin(t * th) / sin;
-			return new Quaternion((float)(a.x * wa + b.x * wb), (float)(a.y * wa + b.y * wb),
-				(float)(a.z * wa + b.z * wb), (float)(a.w * wa + b.w * wb));
-		}
-
 		static Quaternion Normalize(Quaternion q)
 		{
 			float m = (float)System.Math.Sqrt(Dot(q, q));
@@ -185,14 +168,9 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public const float PI = 3.14159274f;
-
 		public static float Abs(float f) => System.Math.Abs(f);
-		public static int Abs(int i) => System.Math.Abs(i);
 		public static float Min(float a, float b) => a < b ? a : b;
-		public static int Min(int a, int b) => a < b ? a : b;
 		public static float Max(float a, float b) => a > b ? a : b;
-		public static int Max(int a, int b) => a > b ? a : b;
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
 		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0f, 1f);
@@ -202,9 +180,6 @@ namespace UnityEngine
 		public static float Repeat(float t, float length) => Clamp(t - (float)System.Math.Floor(t / length) * length, 0f, length);
 		public static float PingPong(float t, float length) { t = Repeat(t, length * 2f); return length - Abs(t - length); }
 		public static float Pow(float f, float p) => (float)System.Math.Pow(f, p);
-		public static float Sqrt(float f) => (float)System.Math.Sqrt(f);
-		public static float Sin(float f) => (float)System.Math.Sin(f);
-		public static float Cos(float f) => (float)System.Math.Cos(f);
 		public static float Sign(float f) => f >= 0f ? 1f : -1f;
 		public static int RoundToInt(float f) => (int)System.Math.Round(f);
 		public static int FloorToInt(float f) => (int)System.Math.Floor(f);
@@ -218,16 +193,12 @@ namespace UnityEngine
 
 		public static Color white => new Color(1f, 1f, 1f);
 		public static Color black => new Color(0f, 0f, 0f);
-		public static Color red => new Color(1f, 0f, 0f);
-		public static Color green => new Color(0f, 1f, 0f);
-		public static Color blue => new Color(0f, 0f, 1f);
 
 		public static Color Lerp(Color a, Color b, float t)
 		{
 			t = Mathf.Clamp01(t);
 			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 		}
-		public static Color operator *(Color c, float d) => new Color(c.r * d, c.g * d, c.b * d, c.a * d);
 		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 	}
 

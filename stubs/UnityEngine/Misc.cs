@@ -49,7 +49,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) => prefs[key] = value;
 		public static void SetFloat(string key, float value) => prefs[key] = value;
 		public static void DeleteAll() => prefs.Clear();
-		public static void Save() { }
 	}
 
 	public static class Resources

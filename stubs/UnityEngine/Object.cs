@@ -6,7 +6,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
@@ -18,7 +17,6 @@ namespace UnityEngine
 		[NonSerialized] string objectName;
 
 		public virtual string name { get => objectName; set => objectName = value; }
-		public int GetInstanceID() => id;
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 		public override bool Equals(object o) => ReferenceEquals(this, o);
 		public override int GetHashCode() => id;
@@ -39,7 +37,6 @@ namespace UnityEngine
 				if (g.activeInHierarchy && g.GetComponent(type) is Component c) return c;
 			return null;
 		}
-		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 
 		// Copies the hierarchy: new components of the same types, their serialized fields copied,
 		// references into the copied hierarchy pointed at the copies.
@@ -76,7 +73,7 @@ namespace UnityEngine
 
 		static readonly Dictionary<Type, List<FieldInfo>> fieldCache = new();
 
-		// Game scripts: public and [SerializeField] fields; engine stand-ins: every field; never [NonSerialized].
+		// Game scripts: public fields; engine stand-ins: every field; never [NonSerialized].
 		static List<FieldInfo> Fields(Type type)
 		{
 			if (fieldCache.TryGetValue(type, out var list)) return list;
@@ -84,7 +81,7 @@ namespace UnityEngine
 			for (var t = type; t != typeof(Object); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 					if (!f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly && Serializable(f.FieldType)
-						&& (t.Assembly == typeof(Object).Assembly || f.IsPublic || f.IsDefined(typeof(SerializeField))))
+						&& (t.Assembly == typeof(Object).Assembly || f.IsPublic))
 						list.Add(f);
 			return fieldCache[type] = list;
 		}
@@ -123,19 +120,11 @@ namespace UnityEngine
 		public override string name { get => go.name; set => go.name = value; }
 
 		public T GetComponent<T>() where T : Component => go.GetComponent<T>();
-		public Component GetComponent(Type type) => go.GetComponent(type);
-		public T[] GetComponents<T>() where T : Component => go.GetComponents<T>();
-		public T GetComponentInChildren<T>() where T : Component => go.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component => go.GetComponentsInChildren<T>(includeInactive);
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-			go.SendMessage(methodName, value, options);
 
 		public Renderer renderer => go.renderer;
-		public Collider collider => go.collider;
 		public Rigidbody rigidbody => go.rigidbody;
 		public AudioSource audio => go.audio;
-		public Camera camera => go.camera;
-		public ParticleSystem particleSystem => go.particleSystem;
 	}
 
 	public class Behaviour : Component
@@ -149,7 +138,6 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(string methodName) =>
 			Engine.StartRoutine(this, (IEnumerator)Msg.Find(GetType(), methodName).Call(this), methodName);
-		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine, null);
 
 		public void StopCoroutine(string methodName)
 		{
@@ -174,7 +162,5 @@ namespace UnityEngine
 			foreach (var t in Engine.invokes)
 				if (t.owner == this && (methodName == null || t.name == methodName)) t.dead = true;
 		}
-
-		public static void print(object message) => Debug.Log(message);
 	}
 }

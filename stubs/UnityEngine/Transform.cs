@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
+	public enum Space { Self }
 
 	public sealed class Transform : Component, IEnumerable
 	{
@@ -44,13 +44,8 @@ namespace UnityEngine
 			set => localRotation = parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value;
 		}
 
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 		public Vector3 lossyScale => parentT is null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
-
-		public Vector3 forward => rotation * Vector3.forward;
-		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -65,7 +60,7 @@ namespace UnityEngine
 		}
 
 
-		// Moves along the object's own axes (rotation only, not scale) unless Space.World.
+		// Moves along the object's own axes (rotation only, not scale).
 		public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
 			position += relativeTo == Space.Self ? rotation * translation : translation;
 
@@ -75,8 +70,6 @@ namespace UnityEngine
 			if (relativeTo == Space.Self) localRotation = localRotation * q;
 			else rotation = q * rotation;
 		}
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-		public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
 
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
