@@ -21,6 +21,7 @@ public class ExtremeCamera : MonoBehaviour
 	{
 		if(!this.isMoving)
 		{
+			base.StopCoroutine("moveBack");
 			base.StartCoroutine("moveBack");
 		}
 	}

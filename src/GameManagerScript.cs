@@ -439,7 +439,6 @@ public class GameManagerScript : MonoBehaviour {
 					sm.activateLaserEffect (120);
 					sm.activateChaosParticles ();
 					sm.deactivateLightParticles ();
-					sm.deactivateLaserEffect ();
 					m.increaseCameraTargetSpeed ();
 
 

@@ -50,17 +50,17 @@ public class MissileManager : MonoBehaviour
 	{
 		MissileManager.defqon1 = false;
 		this.missile1Timer = 0.0f;
-		if(this.missiles[0].hasLaunched)
+		if(this.missiles[0].hasLaunched && !this.missiles[0].isExploded)
 		{
 			this.missiles[0].explode();
 		}
 		this.missile2Timer = 0.0f;
-		if(this.missiles[1].hasLaunched)
+		if(this.missiles[1].hasLaunched && !this.missiles[1].isExploded)
 		{
 			this.missiles[1].explode();
 		}
 		this.missile3Timer = 0.0f;
-		if(this.missiles[2].hasLaunched)
+		if(this.missiles[2].hasLaunched && !this.missiles[2].isExploded)
 		{
 			this.missiles[2].explode();
 		}

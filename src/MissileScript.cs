@@ -12,7 +12,7 @@ public class MissileScript : MonoBehaviour
 	/// </summary>
 	private Vector3 poolPosition = new Vector3(1234.0f, 1234.0f, 4321.0f);
 	public bool hasLaunched;
-	private bool isExploded;
+	public bool isExploded;
 	private float speed = 50.0f;
 	private Vector3 start;
 	private Vector3 center;

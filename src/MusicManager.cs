@@ -349,6 +349,7 @@ public class MusicManager : MonoBehaviour
     /// </summary>
     public void resumeMusic()
     {
+        CancelInvoke("realPause");
         loop[currentPlayingLoop].Play();
         kontrol.Play();
         loop[currentPlayingLoop].volume = 1;

@@ -361,6 +361,8 @@ public class ResultScreenScript : CustomMenu {
 	}
 
 	public void exitResults() {
+		CancelInvoke("callResultRoutine");
+		StopCoroutine("resultRoutine");
 		resultScreen.alpha = 0f;
 		resultSubMenu.SetActive(false);
 		newRecordObject.SetActive(false);

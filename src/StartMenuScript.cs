@@ -159,12 +159,12 @@ public class StartMenuScript : CustomMenu
 		// the first gift is granted.
 		if(PlayerPrefs.GetInt("LastDayPlayed") == 0)
 		{
-			PlayerPrefs.SetInt("LastDayPlayed", System.DateTime.Now.DayOfYear - 1);
+			PlayerPrefs.SetInt("LastDayPlayed", (System.DateTime.Today - System.DateTime.MinValue).Days - 1);
 		}
 		
-		// Uses day of year, so crossing into a new year gives a negative difference. That resets
-		// the streak to 0 without a gift.
-		int dayDifference = System.DateTime.Now.DayOfYear - PlayerPrefs.GetInt("LastDayPlayed");
+		// Days are counted from 1 January of year 1, so the difference holds across a new year. A
+		// negative one (the clock set back) resets the streak to 0 without a gift.
+		int dayDifference = (System.DateTime.Today - System.DateTime.MinValue).Days - PlayerPrefs.GetInt("LastDayPlayed");
 		bool receivedDailyBonus = false;
 		
 		if(dayDifference == 0) // play on same day
@@ -188,7 +188,7 @@ public class StartMenuScript : CustomMenu
 		
 		// Stored after the comparison, so a second launch on the same day gives a difference of 0
 		// and no gift.
-		PlayerPrefs.SetInt("LastDayPlayed", System.DateTime.Now.DayOfYear);
+		PlayerPrefs.SetInt("LastDayPlayed", (System.DateTime.Today - System.DateTime.MinValue).Days);
 		
 		if(receivedDailyBonus)
 		{

@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using ChartboostSDK;
 using GooglePlayGames;
+using Soomla.Store;
 using UnityEngine;
 using Xunit;
 
@@ -172,6 +173,22 @@ public class FlowTests {
 		Assert.Equal(70, PlayerPrefs.GetInt("Energy"));
 		Assert.Equal("LV 2: +20 ENERGY", Play.Text("bonusPerLvUp"));
 		Assert.True(Play.Active("retryButton"));
+	}
+
+	// Going Pro on the results starts their count again; a retry during it ends the count there.
+	[Fact]
+	public void ARetryDuringTheCountEndsIt() {
+		ResultScreenScript rs = Paused("hyper");
+		PlayerPrefs.SetInt("lv", 1);
+		PlayerPrefs.SetInt("exp", 30);
+		rs.showResult(50f, 50);
+		SoomlaStore.PaysForTests = true;
+		Play.Do("wait 2.1", "click goProButton", "click buyProUnlockButtonObject", "wait 3.5");
+		Assert.Equal(7, PlayerPrefs.GetInt("Pro"));
+		Assert.StartsWith("TOT: ", Play.Text("totalPoints"));
+		Play.Do("click retryButton", "wait 3");
+		Assert.False(Play.Active("retryButton"));
+		Assert.Equal(30, PlayerPrefs.GetInt("exp"));
 	}
 
 	[Theory]

@@ -13,7 +13,7 @@ public class MenuTests {
 		Assert.Equal(1, PlayerPrefs.GetInt("lv"));
 		Assert.Equal(67 + 7, PlayerPrefs.GetInt("Energy"));
 		Assert.Equal(6, PlayerPrefs.GetInt("ExpTutorial"));
-		Assert.Equal(DateTime.Now.DayOfYear, PlayerPrefs.GetInt("LastDayPlayed"));
+		Assert.Equal((DateTime.Today - DateTime.MinValue).Days, PlayerPrefs.GetInt("LastDayPlayed"));
 		Assert.True(Play.Active("p1"));
 		Assert.False(Play.Active("p2"));
 		Assert.Equal("DAILY GIFT - DAY 1: +7 ENERGY!", Play.Text("dailyGiftLabel"));
@@ -33,7 +33,7 @@ public class MenuTests {
 	[InlineData(4, 3, "DAY 1: +7")]   // a gap starts it again
 	public void TheDailyGiftFollowsTheStreak(int daysAgo, int streak, string gift) {
 		Play.Launch();
-		PlayerPrefs.SetInt("LastDayPlayed", DateTime.Now.DayOfYear - daysAgo);
+		PlayerPrefs.SetInt("LastDayPlayed", (DateTime.Today - DateTime.MinValue).Days - daysAgo);
 		PlayerPrefs.SetInt("ConsecutiveDaysPlayed", streak);
 		int energy = PlayerPrefs.GetInt("Energy");
 		Play.Relaunch();
