@@ -20,8 +20,7 @@ public class MyMaze : MonoBehaviour
 	public GameObject 		letterPrefab;
 
 	/// <summary>
-	/// Cell spacing of 6 matches the wall offsets of 3 used below and the hard-coded 6 in
-	/// realWorldZ; change them together.
+	/// Cell spacing of 6 matches the wall offsets of 3 used below; change them together.
 	/// </summary>
 	private float 			cellSizeX 			= MAZECELLDEFAULTSIZE;
 	private float 			cellSizeZ 			= MAZECELLDEFAULTSIZE;
@@ -154,8 +153,8 @@ public class MyMaze : MonoBehaviour
 					cellArray[ x, y ].Y = y;
 
 					// Section offset: with mazeSizeZ 5, maze 2 row 3 gives -(2*5*6) - 3*6 = -78.
-					float realWorldZ = (float)( mazeNumber * mazeSizeZ * 6 * -1 );
-					realWorldZ -= cellArray[ x, y ].Y * 6;
+					float realWorldZ = mazeNumber * mazeSizeZ * MAZECELLDEFAULTSIZE * -1;
+					realWorldZ -= cellArray[ x, y ].Y * MAZECELLDEFAULTSIZE;
 
 					cellArray[ x, y ].realWorldPosition = new Vector3( maze[ x, y ].transform.position.x, 0, realWorldZ );
 				}
@@ -399,8 +398,7 @@ public class MyMaze : MonoBehaviour
 
 					cellArray[ pUpX, pUpZ ].hasPowerUp = true;
 
-					Vector3 pUpRealPosition = new Vector3( cellArray[ pUpX, pUpZ ].realWorldPosition.x, cellArray[ pUpX, pUpZ ].realWorldPosition.y, cellArray[ pUpX, pUpZ ].realWorldPosition.z );
-					pUpObject.transform.position = pUpRealPosition;
+					pUpObject.transform.position = cellArray[ pUpX, pUpZ ].realWorldPosition;
 					pUps--;
 				}
 
@@ -417,8 +415,7 @@ public class MyMaze : MonoBehaviour
 					if( cellArray[ enemyX, enemyZ ].hasEnemy ) continue;
 					if( cellArray[ enemyX, enemyZ ].isRightWay ) continue;
 
-					Vector3 enemyRealPosition = new Vector3( cellArray[ enemyX, enemyZ ].realWorldPosition.x, cellArray[ enemyX, enemyZ ].realWorldPosition.y, cellArray[ enemyX, enemyZ ].realWorldPosition.z );
-					enemiesArray[enemies - 1].transform.position = enemyRealPosition;
+					enemiesArray[enemies - 1].transform.position = cellArray[ enemyX, enemyZ ].realWorldPosition;
 					cellArray[ enemyX, enemyZ ].hasEnemy = true;
 					enemies--;
 				}
@@ -728,17 +725,17 @@ public class MyMaze : MonoBehaviour
 	// **************************************************
 	public List<aCell> GetUnvisitedNeighbors( aCell cell )
 	{
-		List<aCell> UUunvisitedNeighbors = new List<aCell>();
+		List<aCell> unvisitedNeighbors = new List<aCell>();
 	
-		if( !cell ) 		return UUunvisitedNeighbors;
+		if( !cell ) 		return unvisitedNeighbors;
 		
 		for( int i = 0; i < 4; i++ ) 
 		{
 			aCell n = GetNeighbor( cell, (Direction)i );
-			if( n != null && AllWallsIntact( n )) UUunvisitedNeighbors.Add( n );
+			if( n != null && AllWallsIntact( n )) unvisitedNeighbors.Add( n );
 		}
 		
-		return UUunvisitedNeighbors;
+		return unvisitedNeighbors;
 	}
 	
 	// **************************************************
@@ -759,9 +756,9 @@ public class MyMaze : MonoBehaviour
 		if( !cell ) 
 			return true;
 		
-		foreach( bool IIisValid in cell.walls ) 	
+		foreach( bool isOpen in cell.walls ) 	
 		{
-			if( IIisValid ) 
+			if( isOpen ) 
 				return false;
 		}
 		
