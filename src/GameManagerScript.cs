@@ -103,7 +103,7 @@ public class GameManagerScript : MonoBehaviour {
 
 	#endregion
 
-	#region EXTREME_VARIABLES
+	#region BULLET_TIME_VARIABLES
 
 	private bool bulletTime;
 	private bool isBulletTimeUpdateFrame;
@@ -135,7 +135,7 @@ public class GameManagerScript : MonoBehaviour {
 		pauseScreen.SetActive (false);
 
 		lastChanceScreen = uiRoot.transform.FindChild ("lastChanceMenu").gameObject;
-		lastChanceLabel = (lastChanceScreen.transform.FindChild ("continueLabel").GetComponent<UILabel>());
+		lastChanceLabel = lastChanceScreen.transform.FindChild ("continueLabel").GetComponent<UILabel>();
 		lCountDown = lastChanceScreen.transform.FindChild("LastCountDown").GetComponent<LastChanceCountdown>();
 		lastChanceScreen.SetActive (false);
 
@@ -222,9 +222,9 @@ public class GameManagerScript : MonoBehaviour {
 		stage = 1;
 		playerLv = PlayerPrefs.GetInt ("lv");
 		m.init (this, gType, playerLv);
-		// Mode 0 is MINIMAL. Stage length is 16 s there and 10 s in the other modes; goToNextStage
-		// may change it later.
-		if ((int)gType == 0) {
+		// Stage length is 16 s in MINIMAL and 10 s in the other modes; goToNextStage may change it
+		// later.
+		if (gType == MazeManager.GameType.MINIMAL) {
 			camLocalTransform.localPosition = localCamMinimalPosition;
 			camLocalTransform.localEulerAngles = localCamMinimalRotation;
 			nextStageDelta=16;
@@ -536,7 +536,7 @@ public class GameManagerScript : MonoBehaviour {
 				}
 				
 
-		} else if ((int)gType == 0) {
+		} else if (gType == MazeManager.GameType.MINIMAL) {
 			MusicManager.instance.nextLoop ();
 			showStageUpLabel ();
 			MusicManager.instance.nextStageSfx ();
@@ -826,7 +826,7 @@ public class GameManagerScript : MonoBehaviour {
 		if (stage>stageLimitForLastChance && usedLastChance == false) {
 			// The same formula is recomputed in useLastChance, so the offered price and the
 			// charged price stay equal only while both use playTimer unchanged.
-			int lastChanceEnergy = (int) (LAST_CHANCE_DEFAULT_ENERGY_PERSTAGE*(playTimer));
+			int lastChanceEnergy = (int) (LAST_CHANCE_DEFAULT_ENERGY_PERSTAGE*playTimer);
 			usedLastChance=true;
 			lastChanceScreen.SetActive(true);
 			lCountDown.beginCountDown(this);
@@ -844,7 +844,7 @@ public class GameManagerScript : MonoBehaviour {
 	}
 
 	public void useLastChance(){
-		int lastChanceEnergy = (int) (LAST_CHANCE_DEFAULT_ENERGY_PERSTAGE*(playTimer));
+		int lastChanceEnergy = (int) (LAST_CHANCE_DEFAULT_ENERGY_PERSTAGE*playTimer);
 		if (energy < lastChanceEnergy) {
 			energyIcon.showRedParticlesForASecond();
 		} else {
