@@ -6,9 +6,6 @@ public class EnergyIcon : MonoBehaviour
 	public GameObject redParticles;
 	private bool showingRedParticles;
 	
-	public EnergyIcon ()
-	{
-	}
 	void Start ()
 	{
 		this.normalParticles.SetActive(false);

@@ -13,16 +13,12 @@ public class ExtremeCamera : MonoBehaviour
 	private Vector3 cameraNormalPosition = new Vector3(0.0f, -2.0f, 30.0f);
 	private Vector3 cameraMovingPosition = new Vector3(0.0f, -2.0f, 60.0f);
 	
-	public ExtremeCamera ()
-	{
-	}
-	
 	public void startMoving()
 	{
 		if(!this.isMoving)
 		{
-			base.StopCoroutine("moveBack");
-			base.StartCoroutine("moveBack");
+			StopCoroutine("moveBack");
+			StartCoroutine("moveBack");
 		}
 	}
 	

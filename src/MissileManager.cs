@@ -18,9 +18,6 @@ public class MissileManager : MonoBehaviour
 	private float missile3Delta = 10.0f;
 	private int currentMissile = 1;
 
-	public MissileManager ()
-	{
-	}
 	/// <summary>
 	/// Builds a fixed pool of three missiles; the update methods index slots 0 to 2 and expect init
 	/// to have run first.

@@ -61,7 +61,7 @@ public class MissileScript : MonoBehaviour
 		}
 		
 		this.center = (this.start + this.end) * 0.5f;
-		this.center += new Vector3((float)this.randomX, (float)this.randomY, 0.0f);
+		this.center += new Vector3(this.randomX, this.randomY, 0.0f);
 		this.startRelCenter = this.start - this.center;
 		this.endRelCenter = this.end - this.center;
 		
