@@ -48,7 +48,7 @@ public class InputManager : MonoBehaviour {
 		UIEventListener.Get(lastChanceButton).onClick += lastChanceMethod;
 		UIEventListener.Get (returnFromLastChanceMenuButton).onClick += returnFromLastChanceMenuMethod;
 		
-		DEBUGMODE = (PlayerPrefs.GetInt ("DEBUGMODE_GM") == 7) ? true : false;
+		DEBUGMODE = PlayerPrefs.GetInt ("DEBUGMODE_GM") == 7;
 		
 		float dpi = Screen.dpi;
 		if(DEBUGMODE){Debug.Log ("DPI: "+dpi);}

@@ -598,7 +598,7 @@ public class MusicManager : MonoBehaviour
     /// </summary>
     public void missileSfx()
     {
-        float rand = Random.Range(0, 3);
+        int rand = Random.Range(0, 3);
 
         if (rand == 0)
         {
