@@ -155,16 +155,18 @@ public class StartMenuScript : CustomMenu
 		dailyGiftLabel = dailyGiftObject.GetComponentInChildren<UILabel>();
 		dailyGiftObject.SetActive(false);
 		
+		// Days are counted from 1 January of year 1, so the difference holds across a new year.
+		int today = (System.DateTime.Today - System.DateTime.MinValue).Days;
+		
 		// On the first run, LastDayPlayed is set to yesterday, so the difference below is 1 and
 		// the first gift is granted.
 		if(PlayerPrefs.GetInt("LastDayPlayed") == 0)
 		{
-			PlayerPrefs.SetInt("LastDayPlayed", (System.DateTime.Today - System.DateTime.MinValue).Days - 1);
+			PlayerPrefs.SetInt("LastDayPlayed", today - 1);
 		}
 		
-		// Days are counted from 1 January of year 1, so the difference holds across a new year. A
-		// negative one (the clock set back) resets the streak to 0 without a gift.
-		int dayDifference = (System.DateTime.Today - System.DateTime.MinValue).Days - PlayerPrefs.GetInt("LastDayPlayed");
+		// A negative difference (the clock set back) resets the streak to 0 without a gift.
+		int dayDifference = today - PlayerPrefs.GetInt("LastDayPlayed");
 		bool receivedDailyBonus = false;
 		
 		if(dayDifference == 0) // play on same day
@@ -188,7 +190,7 @@ public class StartMenuScript : CustomMenu
 		
 		// Stored after the comparison, so a second launch on the same day gives a difference of 0
 		// and no gift.
-		PlayerPrefs.SetInt("LastDayPlayed", (System.DateTime.Today - System.DateTime.MinValue).Days);
+		PlayerPrefs.SetInt("LastDayPlayed", today);
 		
 		if(receivedDailyBonus)
 		{
