@@ -50,7 +50,8 @@ public static class Commands {
 
 	static Vector2 Centre() { return new Vector2(Screen.width / 2f, Screen.height / 2f); }
 
-	static void Finger(TouchPhase phase, Vector2 at) {
+	// One frame with the finger in that phase at that point.
+	public static void Finger(TouchPhase phase, Vector2 at) {
 		Input.SetTouches(new Touch { position = at, phase = phase, fingerId = 0 });
 		Engine.Frame(FRAME);
 	}

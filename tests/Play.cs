@@ -55,12 +55,6 @@ static class Play {
 		return Gm();
 	}
 
-	// One frame with the finger in that phase at that point.
-	public static void Finger(TouchPhase phase, Vector2 at) {
-		Input.SetTouches(new Touch { position = at, phase = phase });
-		Engine.Frame(Commands.FRAME);
-	}
-
 	public static GameManagerScript Gm() { return GameObject.Find("GameManager").GetComponent<GameManagerScript>(); }
 	public static MazeManager Maze() { return GameObject.Find("MazeManager").GetComponent<MazeManager>(); }
 

@@ -204,9 +204,9 @@ public class RuleTests {
 		Vector2 c = new Vector2(540, 960);
 		Vector3 p = Walk.Player();
 		foreach (float len in new[] { threshold - 0.5f, threshold + 0.5f }) {
-			Play.Finger(TouchPhase.Began, c);
-			Play.Finger(TouchPhase.Moved, c + (Vector2)(way * len));
-			Play.Finger(TouchPhase.Ended, c + (Vector2)(way * len));
+			Commands.Finger(TouchPhase.Began, c);
+			Commands.Finger(TouchPhase.Moved, c + (Vector2)(way * len));
+			Commands.Finger(TouchPhase.Ended, c + (Vector2)(way * len));
 			Input.SetTouches();
 			Play.Do("wait 0.1");
 			Assert.Equal(len > threshold, Walk.Player() != p);
@@ -230,11 +230,11 @@ public class RuleTests {
 		Play.Run("hyper");
 		Vector2 c = new Vector2(540, 960);
 		foreach (int frames in new[] { 11, 13 }) {
-			Play.Finger(TouchPhase.Began, c);
-			for (int i = 0; i < frames; i++) Play.Finger(TouchPhase.Stationary, c);
+			Commands.Finger(TouchPhase.Began, c);
+			for (int i = 0; i < frames; i++) Commands.Finger(TouchPhase.Stationary, c);
 			Assert.Equal(frames == 13, Play.Ui("powersMenu").gameObject.activeSelf);
 			Assert.Equal(frames == 13, Time.timeScale < 1f);
-			if (frames == 11) Play.Finger(TouchPhase.Ended, c);
+			if (frames == 11) Commands.Finger(TouchPhase.Ended, c);
 		}
 	}
 

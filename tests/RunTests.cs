@@ -92,11 +92,11 @@ public class RunTests {
 	public void PowersSlowTheGameAndEachDoesItsWork() {
 		GameManagerScript gm = Play.Run("hyper");
 		Vector2 c = new Vector2(540, 960);
-		Play.Finger(TouchPhase.Began, c);
-		for (int i = 0; i < 20; i++) Play.Finger(TouchPhase.Stationary, c);
+		Commands.Finger(TouchPhase.Began, c);
+		for (int i = 0; i < 20; i++) Commands.Finger(TouchPhase.Stationary, c);
 		Assert.True(Play.Active("powersMenu"));
 		Assert.True(Time.timeScale < 0.2f);
-		Play.Finger(TouchPhase.Ended, c);
+		Commands.Finger(TouchPhase.Ended, c);
 		Input.SetTouches();
 		Assert.False(Play.Active("powersMenu"));
 		Assert.Equal(1f, Time.timeScale);
@@ -192,8 +192,8 @@ public class RunTests {
 		Assert.True(Walk.Until(() => gm.getPlayTime() >= 10.1f));
 		Assert.False(music[2].isPlaying);
 		Assert.True(music[3].isPlaying);
-		Play.Finger(TouchPhase.Began, new Vector2(540, 960));
-		for (int i = 0; i < 20; i++) Play.Finger(TouchPhase.Stationary, new Vector2(540, 960));
+		Commands.Finger(TouchPhase.Began, new Vector2(540, 960));
+		for (int i = 0; i < 20; i++) Commands.Finger(TouchPhase.Stationary, new Vector2(540, 960));
 		Assert.True(music[3].pitch < 1f);
 		Play.Do("power none");
 	}
